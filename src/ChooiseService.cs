@@ -1,0 +1,11 @@
+using UnityEngine;
+
+    public class ChooiseService : MonoBehaviour
+    {
+        // Use this for initialization
+        void start()
+        {
+
+        }
+
+    }

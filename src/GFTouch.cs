@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+public class GFTouch : MonoBehaviour
+{
+    public GFTouch()
+    {
+
+    }
+
+
+}

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using UnityEngine;
+//随机难度逻辑
+public class RandomHardLevel: MonoBehaviour
+{
+    /// <summary>
+    /// Column indices 1 to 5.
+    /// </summary>
+    private int[] XAxes = new int[] { 1,2,3,4,5};
+
+    public int easyCount = 0; //容易的个数
+    public int mediumCount = 0; //平凡的个数
+    public int hardCount = 0; //困难的个数
+
+    public List<WallItem> wallList = new List<WallItem>();
+
+    private void Awake()
+    {
+        // Fills wallList with every child WallItem, including inactive ones.
+        transform.GetComponentsInChildren<WallItem>(true,wallList);
+    }
+
+    private void Start()
+    {
+        if (wallList.Count > 0) {
+        }
+    }
+}

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Debug = UnityEngine.Debug;
+using Object = UnityEngine.Object;
+
+
+    public class SpriteUtil
+    {
+        public static Dictionary<string, List<Sprite>> CaechGifSprites = new Dictionary<string, List<Sprite>>();
+
+
+        public SpriteUtil()
+        {
+
+        }
+
+        /// <summary>
+        /// 缓存sprite
+        /// </summary>
+        /// <param name="im">依附对象</param>
+        /// <param name="caheName">缓存前缀</param>
+        /// <param name="path">资源路径</param>
+        public static void SetImageFormCaechAbsolutePath(UnityEngine.UI.Image im, string caheName, string path)
+        {
+            CardUtil.SetImageFormCaechAbsolutePath(im, caheName, path);
+        }
+
+        /// <summary>
+        /// 加载本地到指定的缓存
+        /// </summary>
+        /// <param name="im">依附对象</param>
+        /// <param name="spriteName">缓存前缀</param>
+        /// <param name="path">资源路径</param>
+        public static void SetImageFormLocal(Image im, String spriteName, String path)
+        {
+            path = path + spriteName;
+            im.overrideSprite = Resources.Load(path, typeof(Sprite)) as Sprite;
+        }
+
+        /// <summary>
+        ///狼人游戏默认头像
+        /// </summary>
+        /// <param name="im">依附对象</param>
+        public static void SetLangPlayerDefaultIcon(Image im)
+        {
+            string imagePath = "LangRenSha/TongYong/xingxiang";
+            SetImageFormCaechAbsolutePath(im, "Lang_RenWu_Icon", imagePath);
+            im.sprite.name = "defaultIcon";
+        }
+
+        /// <summary>
+        ///狼人游戏默认背景
+        /// </summary>
+        /// <param name="im">依附对象</param>
+        public static void SetLangPlayerDefaultBackGroud(Image im)
+        {
+
+            string imagePath = "LangRenSha/TongYong/xingxiangbg2";
+            SetImageFormCaechAbsolutePath(im, "Lang_RenWu_Backage", imagePath);
+            im.sprite.name = "defaultBG";
+        }
+
+
+
+
+        /// <summary>
+        ///狼人游戏默认背景
+        /// </summary>
+        /// <param name="im">依附对象</param>
+        public static void SetLangPlayerDefaultBgInGame(Image im)
+        {
+
+            string imagePath = "LangRenSha/GamePanel/bg1";
+            SetImageFormCaechAbsolutePath(im, "Lang_GameBG", imagePath);
+            im.sprite.name = "defaultBG";
+        }
+
+
+
+        /// <summary>
+        ///狼人游戏默认头像
+        /// </summary>
+        /// <param name="im">依附对象</param>
+        public static void SetLangPlayerDefaultIconInGame(Image im)
+        {
+
+            string imagePath = "LangRenSha/GamePanel/renwu";
+            SetImageFormCaechAbsolutePath(im, "Lang_GameRenWu", imagePath);
+            im.sprite.name = "defaultIcon";
+        }
+
+
+        public static List<Sprite> GifToTextureByCS(string FullPath)
+        {
+            List<Sprite> mSprites = null;
+            return mSprites;
+        }
+
+        //读取所有Gif
+        public static Dictionary<String, List<Sprite>> GetDicAllGif(string path)
+        {
+            string GifPath = Path.Combine(MyTypeHelper.GetStreamAssetPath(), path);
+            DirectoryInfo direction = new DirectoryInfo(GifPath);
+            FileInfo[] files = direction.GetFiles();
+            Dictionary<String, List<Sprite>> backdicGifs = new Dictionary<string, List<Sprite>>();
+            for (int i = 0; i < files.Length; i++)
+            {
+                if (int.Parse(MyTypeHelper.CheckTrueFileName(files[i].FullName)) == 7173)//GIF格式
+                {
+                    if (CaechGifSprites.ContainsKey(files[i].Name))
+                    {
+                        List<Sprite> mtSprites = null;
+                        CaechGifSprites.TryGetValue(files[i].Name, out mtSprites);
+                        backdicGifs.Add(files[i].Name, mtSprites);
+                    }
+                    else
+                    {
+                        backdicGifs.Add(files[i].Name, GifToTextureByCS(files[i].FullName));
+                        if (!(CaechGifSprites.ContainsKey(files[i].Name)))
+                        {
+                            CaechGifSprites.Add(files[i].Name, GifToTextureByCS(files[i].FullName));
+                        }
+                    }
+                }
+
+            }
+            return backdicGifs;
+        }
+
+        //读取某个Gif
+        public static List<Sprite> GetGifSprites(string path, String name)
+        {
+            List<Sprite> mtSprites = null;
+            if (CaechGifSprites.ContainsKey(name))
+            {
+                CaechGifSprites.TryGetValue(name, out mtSprites);
+            }
+            else
+            {
+                string GifPath = Path.Combine(MyTypeHelper.GetStreamAssetPath(), path + "/" + name);
+                mtSprites = GifToTextureByCS(GifPath);
+                CaechGifSprites.Add(name, mtSprites);
+            }
+            return mtSprites;
+        }
+    }
