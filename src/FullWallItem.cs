@@ -46,8 +46,7 @@ public class FullWallItem : MonoBehaviour
     {
         if (childList.Count > 0)
         {
-            // The int Range excludes its upper bound, so the last child is never picked.
-            childList[Random.Range(0, childList.Count - 1)].ShowStar();
+            childList[Random.Range(0, childList.Count)].ShowStar();
         }
         else
         {

@@ -23,6 +23,35 @@ public class RandomHardLevel: MonoBehaviour
     private void Start()
     {
         if (wallList.Count > 0) {
+            // Columns in a random order: the first easyCount get Easy, the next mediumCount Medium,
+            // the next hardCount Hard; rocks of the other columns keep their tier.
+            List<int> columns = new List<int>(XAxes);
+            for (int i = 0; i < columns.Count; i++)
+            {
+                int j = Random.Range(i, columns.Count);
+                int temp = columns[i];
+                columns[i] = columns[j];
+                columns[j] = temp;
+            }
+            for (int i = 0; i < columns.Count && i < easyCount + mediumCount + hardCount; i++)
+            {
+                WallItem.LifeType lifeType = WallItem.LifeType.Hard;
+                if (i < easyCount)
+                {
+                    lifeType = WallItem.LifeType.Easy;
+                }
+                else if (i < easyCount + mediumCount)
+                {
+                    lifeType = WallItem.LifeType.Medium;
+                }
+                foreach (WallItem item in wallList)
+                {
+                    if (item.XAxes == columns[i])
+                    {
+                        item.lifeType = lifeType;
+                    }
+                }
+            }
         }
     }
 }

@@ -2,21 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using StbImageSharp;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 
 
-    public class SpriteUtil
+    public static class SpriteUtil
     {
         public static Dictionary<string, List<Sprite>> CaechGifSprites = new Dictionary<string, List<Sprite>>();
 
-
-        public SpriteUtil()
-        {
-
-        }
 
         /// <summary>
         /// 缓存sprite
@@ -35,7 +31,7 @@ using Object = UnityEngine.Object;
         /// <param name="im">依附对象</param>
         /// <param name="spriteName">缓存前缀</param>
         /// <param name="path">资源路径</param>
-        public static void SetImageFormLocal(Image im, String spriteName, String path)
+        public static void SetImageFormLocal(this Image im, String spriteName, String path)
         {
             path = path + spriteName;
             im.overrideSprite = Resources.Load(path, typeof(Sprite)) as Sprite;
@@ -96,7 +92,41 @@ using Object = UnityEngine.Object;
 
         public static List<Sprite> GifToTextureByCS(string FullPath)
         {
-            List<Sprite> mSprites = null;
+            List<Sprite> mSprites = new List<Sprite>();
+            byte[] bytes;
+            if (FullPath.Contains("://"))
+            {
+                WWW www = new WWW(FullPath);
+                while (!www.isDone)
+                {
+                }
+                bytes = www.bytes;
+                www.Dispose();
+            }
+            else
+            {
+                bytes = File.ReadAllBytes(FullPath);
+            }
+            using (MemoryStream stream = new MemoryStream(bytes))
+            {
+                foreach (AnimatedFrameResult frame in ImageResult.AnimatedGifFramesFromStream(stream, ColorComponents.RedGreenBlueAlpha))
+                {
+                    // The decoder gives rows top-down; a Texture2D keeps them bottom-up.
+                    Color32[] pixels = new Color32[frame.Width * frame.Height];
+                    for (int y = 0; y < frame.Height; y++)
+                    {
+                        for (int x = 0; x < frame.Width; x++)
+                        {
+                            int i = ((frame.Height - 1 - y) * frame.Width + x) * 4;
+                            pixels[y * frame.Width + x] = new Color32(frame.Data[i], frame.Data[i + 1], frame.Data[i + 2], frame.Data[i + 3]);
+                        }
+                    }
+                    Texture2D tex = new Texture2D(frame.Width, frame.Height, TextureFormat.RGBA32, false);
+                    tex.SetPixels32(pixels);
+                    tex.Apply();
+                    mSprites.Add(Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)));
+                }
+            }
             return mSprites;
         }
 

@@ -66,6 +66,7 @@ public class UguiSpreiteAnimation : MonoBehaviour {
         AnimationSprites = _Sprites;
         GetImage().sprite = AnimationSprites[0];
         delateTime = offestTime;
+        isLoop = isloop;
         time = 0;
         index = 0;
     }

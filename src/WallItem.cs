@@ -58,7 +58,8 @@ public class WallItem : MonoBehaviourEx
             // Child index 1 is the star marker, hidden unless ShowStar has already run.
             transform.GetChild(1).gameObject.SetActive(false);            
         }
-        life = RandomLife();
+        // Added to what the rock already has, so a star's extra life from ShowStar is kept.
+        life += RandomLife();
         SetLiftText();
 
         ChooseOneStone();

@@ -1,0 +1,7 @@
+public enum CARDTYPE
+{
+    FANGKUAI,
+    MEIHUA,
+    HONGTAO,
+    HEITAO
+}

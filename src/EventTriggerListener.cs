@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class EventTriggerListener : MonoBehaviour, IPointerDownHandler
+{
+    public delegate void VoidDelegate(GameObject go, BaseEventData eventData);
+    public VoidDelegate onDown;
+
+    public static EventTriggerListener Get(GameObject go)
+    {
+        EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
+        if (listener == null)
+        {
+            listener = go.AddComponent<EventTriggerListener>();
+        }
+        return listener;
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        if (onDown != null)
+        {
+            onDown(gameObject, eventData);
+        }
+    }
+}
