@@ -40,7 +40,9 @@ public class UguiSpreiteAnimation : MonoBehaviour {
             {
                 if (isLoop)
                 {
+                    // Start over: frame 0 comes next (skips the index++ below).
                     index = 0;
+                    return;
                 }
                 else
                 {

@@ -34,7 +34,10 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static void SetInt(string key, int value)
+        public static void SetInt(string key, int value) => Set(key, value);
+        public static void SetString(string key, string value) => Set(key, value);
+
+        private static void Set(string key, object value)
         {
             if (Data.TryGetValue(key, out object old) && Equals(old, value)) return;
             data[key] = value;
