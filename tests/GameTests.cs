@@ -236,4 +236,17 @@ public class GameTests
         Assert.Equal(0, PlayerPrefs.GetInt("BestScore", 0));
         Assert.Equal("42", Play.NewScene(dir).GameController.ui_bestText.text);
     }
+
+    [Fact]
+    public void ScreenFitsAndTheBackgroundScrollsAndWraps()
+    {
+        Play.NewScene();
+        Assert.Equal(7.5f / (2 * 1080f / 1920f), Camera.main.orthographicSize, 3);
+        Transform bg1 = GameObject.Find("bg1").transform;
+        float y = bg1.position.y;
+        Play.Wait(1f);
+        Assert.Equal(y - 6, bg1.position.y, 3);
+        Play.Wait(3.5f);
+        Assert.True(bg1.position.y > 20);
+    }
 }

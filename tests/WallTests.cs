@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -50,5 +51,36 @@ public class WallTests
         Assert.Equal(1, tiers.Count(t => t == WallItem.LifeType.Hard));
         Assert.Equal(2, tiers.Count(t => t == WallItem.LifeType.Hell));
         Assert.All(rocks, r => Assert.InRange(r.life, TierMin[(int)r.lifeType], TierMax[(int)r.lifeType]));
+    }
+
+    private static List<T> Children<T>(GameObject go) where T : Component
+    {
+        List<T> list = new List<T>();
+        go.GetComponentsInChildren(true, list);
+        return list;
+    }
+
+    [Fact]
+    public void RowsComeInThreesWithColouredLivesShuffleMoveAndGoWhenFarBelow()
+    {
+        Scene scene = Play.StartRun();
+        GameObject[] rows = GameObject.FindGameObjectsWithTag("FullWall");
+        Assert.Equal(3, rows.Length);
+        Assert.All(Play.Rocks().Select(r => r.GetComponent<WallItem>()), w =>
+            Assert.Equal((w.life.ToString(), w.life < 10 ? 146 / 255f : 80 / 255f), (w.ui_lifeText.text, w.ui_lifeText.color.b)));
+
+        var prefabs = WallManager._Instance.fullWallList;
+        GameObject[] copies = Enumerable.Range(0, 10).Select(i => Object.Instantiate(prefabs.First(w => w.isShuffle).gameObject, new Vector3(0, 50, 0), Quaternion.identity)).ToArray();
+        GameObject moving = Object.Instantiate(prefabs.First(w => Children<AnimationMoveItem>(w.gameObject).Count > 0).gameObject, new Vector3(0, 60, 0), Quaternion.identity);
+        Transform rock = Children<AnimationMoveItem>(moving).First().transform;
+        float x = rock.localPosition.x;
+        Play.Wait(0.4f);
+        Assert.NotEqual(x, rock.localPosition.x);
+        Assert.Contains(copies.SelectMany(c => Children<WallItem>(c)), w => w.transform.localPosition.x != (w.XAxes - 3) * WallItem.Width);
+
+        GameObject lowest = rows.OrderBy(r => r.transform.position.y).First();
+        scene.Player.transform.position = new Vector3(0, lowest.transform.position.y + 10.5f, 0);
+        Play.Wait(1 / 60f);
+        Assert.True(lowest == null);
     }
 }
