@@ -162,18 +162,12 @@ public class GameTests
         Assert.True(next == null);
     }
 
-    private static void Die(Scene scene)
-    {
-        Play.Rocks().First(r => r.GetComponent<AnimationMoveItem>() == null).transform.position = scene.Player.transform.position;
-        Play.Wait(0.05f);
-    }
-
     [Fact]
     public void TouchingARockEndsTheRunAndShowsTheFinalScoreAfterASecond()
     {
         Scene scene = Play.StartRun();
         GameController._Instance.AddScore(7);
-        Die(scene);
+        Play.Die(scene);
         Assert.Equal(GameController.GameState.GameOver, GameController.gameState);
         Assert.Equal(1, scene.GamePanel.alpha);
         Assert.False(Scene.MusicPlaying());
@@ -188,7 +182,7 @@ public class GameTests
     {
         Scene scene = Play.StartRun();
         GameController._Instance.AddScore(7);
-        Die(scene);
+        Play.Die(scene);
         Play.Wait(1f);
         Play.Tap(scene, "restartBtn");
         Assert.Equal(1, scene.MenuPanel.alpha);

@@ -59,6 +59,15 @@ public static class Play
         Wait(1 / 60f);
     }
 
+    /// <summary>
+    /// A rock that does not move is put onto the ship.
+    /// </summary>
+    public static void Die(Scene scene)
+    {
+        Rocks().First(r => r.GetComponent<AnimationMoveItem>() == null).transform.position = scene.Player.transform.position;
+        Wait(0.05f);
+    }
+
     public static GameObject[] Rocks()
     {
         return GameObject.FindGameObjectsWithTag("WallItem").Concat(GameObject.FindGameObjectsWithTag("StarWallItem")).ToArray();

@@ -16,8 +16,8 @@ public class ShareTests
     ShareNative Share(string file)
     {
         scene = Play.StartRun();
-        Play.Rocks().First(r => r.GetComponent<AnimationMoveItem>() == null).transform.position = scene.Player.transform.position;
-        Play.Wait(1.05f);
+        Play.Die(scene);
+        Play.Wait(1f);
         png = Path.Combine(Application.persistentDataPath, file);
         ShareNative s = scene.ShareNative;
         s.OnShareFinish += () => done++;
