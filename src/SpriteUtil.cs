@@ -97,9 +97,7 @@ using Object = UnityEngine.Object;
             if (FullPath.Contains("://"))
             {
                 WWW www = new WWW(FullPath);
-                while (!www.isDone)
-                {
-                }
+                System.Threading.SpinWait.SpinUntil(() => www.isDone);
                 bytes = www.bytes;
                 www.Dispose();
             }
