@@ -19,8 +19,8 @@ public class AnimationMoveItem : MonoBehaviour
     {
         if(type == MoveType.UP)
         {
-            // Yoyo with -1 loops never ends; each enable adds another tween from the current
-            // position, so re-enabling mid-swing shifts the base point.
+            // Yoyo with -1 loops never ends; OnDisable rewinds and kills it, so each enable starts
+            // one tween from the same base point.
             this.transform.DOLocalMoveY(transform.localPosition.y + Height, moveRate).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
         }
         else if(type == MoveType.DOWN)
@@ -36,5 +36,10 @@ public class AnimationMoveItem : MonoBehaviour
         {
             this.transform.DOLocalMoveX(transform.localPosition.x + Width, moveRate).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
         }
+    }
+    private void OnDisable()
+    {
+        transform.DORewind();
+        transform.DOKill();
     }
 }

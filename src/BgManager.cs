@@ -9,10 +9,9 @@ public class BgManager : MonoBehaviour
 
     private void Update()
     {
-        // Uses the fixed step, not the frame time, so scroll speed per second depends on frame
-        // rate.
-        bg1.transform.Translate(Vector3.down * bgSpeed * Time.fixedDeltaTime);
-        bg2.transform.Translate(Vector3.down * bgSpeed * Time.fixedDeltaTime);
+        // Uses the frame time, so the scroll speed per second is the same at any frame rate.
+        bg1.transform.Translate(Vector3.down * bgSpeed * Time.deltaTime);
+        bg2.transform.Translate(Vector3.down * bgSpeed * Time.deltaTime);
 
 
         // Two backgrounds leapfrog: once one drops to -25.68 it jumps to +25.68, a span of 51.36,

@@ -223,13 +223,15 @@ using Debug = UnityEngine.Debug;
             {
                 MyDebug.Log("获取服务器AssetBundle配置文件失败");
                 www.Dispose();
-                step = STEP.updateerror;
+                if (checkBack != null)
+                    checkBack(true);
                 yield break;
             }
 
             if (!Directory.Exists(dataPath))
             {
-                checkBack(true);
+                if (checkBack != null)
+                    checkBack(true);
                 yield break;
             }
 
@@ -248,7 +250,8 @@ using Debug = UnityEngine.Debug;
 
                 if (!Directory.Exists(path))
                 {
-                    checkBack(true);
+                    if (checkBack != null)
+                        checkBack(true);
                     yield break;
                 }
                 if (keyValue[3].Trim() != tmpDowndate) continue;
@@ -272,7 +275,8 @@ using Debug = UnityEngine.Debug;
                 }
             }
 
-            checkBack(false);
+            if (checkBack != null)
+                checkBack(false);
         }
 
 
@@ -335,27 +339,37 @@ using Debug = UnityEngine.Debug;
             {
                 yield break; 
             }
-            WWW www = new WWW(NowRealNetWWWFilePah);
+            // Kept for this request: another BeginDownload may set the fields while it waits.
+            string netPath = NowRealNetWWWFilePah;
+            string localPath = NowRealWWWFilePah;
+            WWW www = new WWW(netPath);
             yield return www;
+            if (!DownLoadRes.Needdownload.ContainsKey(netPath))
+            {
+                www.Dispose();
+                yield break;
+            }
             if (www.error != null)
             {
-                isDownLoadOK(-1, NowRealNetWWWFilePah, "0");
+                www.Dispose();
+                isDownLoadOK(-1, netPath, "0");
                 yield break;
             }
             if (www.isDone)
             {
-                File.WriteAllBytes(NowRealWWWFilePah, www.bytes);
-                isDownLoadOK(1, NowRealNetWWWFilePah, DownLoadRes.Needdownload[NowRealNetWWWFilePah].fsize);
+                File.WriteAllBytes(localPath, www.bytes);
+                isDownLoadOK(1, netPath, DownLoadRes.Needdownload[netPath].fsize);
             }
             else
             {
-                isDownLoadOK(0, NowRealNetWWWFilePah, Mathf.FloorToInt(int.Parse(Needdownload[NowRealNetWWWFilePah].fsize) * www.progress).ToString());
+                isDownLoadOK(0, netPath, Mathf.FloorToInt(int.Parse(Needdownload[netPath].fsize) * www.progress).ToString());
             }
+            www.Dispose();
         }
 
         public void isDownLoadOK(int eventVal, String name, String size)
         {
-            if (DownLoadRes.Needdownload[name] == null)
+            if (!DownLoadRes.Needdownload.ContainsKey(name))
             {
                 return;
             }

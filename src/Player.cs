@@ -144,6 +144,7 @@ public class Player : MonoBehaviourEx {
     public void ResetPlayer()
     {
         thisStateTime = 0;
+        ifFade = false;
         playerState = PlayerState.Normal;
         // Vector3.down * -3 is (0, 3, 0).
         transform.position = Vector3.down * -3;
@@ -376,6 +377,8 @@ public class Player : MonoBehaviourEx {
     {
         if (collision.gameObject.tag.Equals("Food")) {
             thisStateTime = 0f;
+            ifFade = false;
+            fadeEffect.gameObject.SetActive(false);
             switch (collision.gameObject.GetComponent<Food>().foodType) {
                 case Food.FoodType.Speed:
                     playerState = PlayerState.Speed;

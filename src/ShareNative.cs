@@ -243,6 +243,7 @@ public class ShareNative : MonoBehaviour
                 yield return null;
             
             var picture = www.texture;
+            www.Dispose();
             // PNG bytes pass through Base64 to become a Java byte[] that BitmapFactory can decode.
             var texStr = System.Convert.ToBase64String(tex.EncodeToPNG());
             AndroidJavaObject Base64 = new AndroidJavaObject("android.util.Base64");
@@ -261,6 +262,7 @@ public class ShareNative : MonoBehaviour
             // which the receiving app can open.
             var path = image.CallStatic<string>("insertImage", currentActivity.Call<AndroidJavaObject>("getContentResolver")
                                    , bmpTmp, picture.name, string.Empty);
+            Destroy(picture);
 
             AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
             AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", path);
@@ -273,7 +275,7 @@ public class ShareNative : MonoBehaviour
 
             AndroidJavaObject createChooser = intentObject.CallStatic<AndroidJavaObject>("createChooser", intentObject, "Share to");
             currentActivity.Call("startActivity", createChooser);
-            yield return new WaitForSeconds(1.0f);
+            yield return new WaitForSecondsRealtime(1.0f);
             yield return new WaitUntil(() => isFocus == true);
         }
         // Texture memory is native, so the texture is destroyed explicitly.

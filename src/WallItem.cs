@@ -214,14 +214,15 @@ public class WallItem : MonoBehaviourEx
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Spread bullets pass both checks: 1 here and 2 below, 3 damage in all.
+        // Spread bullets pass both checks: 1 here and 2 below, 3 damage in all, unless the 1
+        // already broke the rock.
         if (collision.gameObject.tag.Equals("Bullet_nor")
             || collision.gameObject.tag.Equals("Bullet_san")) {
             LoseLife(1);
 
             GameController._Instance.AddScore(1);
         }
-        if (collision.gameObject.tag.Equals("Bullet_san")) {
+        if (collision.gameObject.tag.Equals("Bullet_san") && life > 0) {
             LoseLife(2);
             GameController._Instance.AddScore(2);
         }

@@ -52,5 +52,7 @@ public class ArabicFixerTests
         Assert.Equal("\uFE96\uFEF4\uFE91" + Environment.NewLine + "\uFEFB", Fix("\u0628\u064A\u062A\n\u0644\u0627"));
         Assert.Equal("Hello, World 123", Fix("Hello, World 123", true, true, true));
         Assert.Equal("Score: 10", ArabicFixer.Fix("Score: 10", false, true));
+        // empty words from extra spaces stay in the run, as spaces
+        Assert.Equal(" Score:  10  ", ArabicFixer.Fix(" Score:  10 ", false));
     }
 }

@@ -22,6 +22,8 @@ public class DownLoadResTests : IDisposable
     readonly ConcurrentQueue<string> asked = new ConcurrentQueue<string>();
     readonly List<float> progress = new List<float>();
     readonly StringBuilder list = new StringBuilder();
+    readonly ManualResetEventSlim release = new ManualResetEventSlim();
+    string held;    // answered only after release
     int done;
 
     public DownLoadResTests()
@@ -47,6 +49,7 @@ public class DownLoadResTests : IDisposable
 
     public void Dispose()
     {
+        release.Set();
         http.Close();
         EngineHost.Reset();
         Directory.Delete(root, true);
@@ -72,9 +75,13 @@ public class DownLoadResTests : IDisposable
             try { c = http.GetContext(); } catch { return; }
             string path = c.Request.Url.AbsolutePath, file = Path.Combine(site, path.TrimStart('/'));
             asked.Enqueue(path);
-            if (File.Exists(file)) c.Response.OutputStream.Write(File.ReadAllBytes(file));
-            else c.Response.StatusCode = 404;
-            c.Response.Close();
+            ThreadPool.QueueUserWorkItem(_ =>
+            {
+                if (path == held) release.Wait();
+                if (File.Exists(file)) c.Response.OutputStream.Write(File.ReadAllBytes(file));
+                else c.Response.StatusCode = 404;
+                c.Response.Close();
+            });
         }
     }
 
@@ -140,6 +147,28 @@ public class DownLoadResTests : IDisposable
         Assert.Equal(1, done);
         Assert.Equal(new[] { "/files.txt", "/a/two.bin" }, asked);
         AssertSame("a/two.bin");
+    }
+
+    [Fact]
+    public void AnEarlierGamesLateFileDoesNotLandOnTheNextGamesFile()
+    {
+        held = "/a/one.bin";
+        DownLoadRes.GetInstance().downLoadResName("a");
+        Until(() => asked.Contains(held));
+        Download("b");
+        Assert.Equal(1, done);
+        release.Set();
+        var clock = Stopwatch.StartNew();
+        Until(() => clock.ElapsedMilliseconds > 500);
+        AssertSame("b/three.bin");
+    }
+
+    [Fact]
+    public void CheckWithoutAFileListAnswersAndLeavesTheStepAlone()
+    {
+        File.Delete(Path.Combine(site, "files.txt"));
+        Assert.True(NeedUpdate("a"));
+        Assert.False(DownLoadRes.GetInstance().isError());
     }
 
     [Fact]

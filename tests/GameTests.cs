@@ -238,9 +238,10 @@ public class GameTests
         Assert.Equal(7.5f / (2 * 1080f / 1920f), Camera.main.orthographicSize, 3);
         Transform bg1 = GameObject.Find("bg1").transform;
         float y = bg1.position.y;
+        // 5 units a second at 60 frames a second, not 60 fixed steps of 0.02 s
         Play.Wait(1f);
-        Assert.Equal(y - 6, bg1.position.y, 3);
-        Play.Wait(3.5f);
+        Assert.Equal(y - 5, bg1.position.y, 3);
+        Play.Wait(4.5f);
         Assert.True(bg1.position.y > 20);
     }
 }

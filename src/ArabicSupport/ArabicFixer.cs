@@ -9,8 +9,8 @@ namespace ArabicSupport
 
         /// <summary>
         /// For rtl false, words are grouped into runs. A word whose middle char is lowercase after
-        /// ToLower goes out as it is; runs of the other words are passed through Fix. An empty word
-        /// throws on the index.
+        /// ToLower goes out as it is; runs of the other words, empty ones included, are passed
+        /// through Fix.
         /// </summary>
         public static string Fix(string str, bool rtl)
         {
@@ -25,7 +25,7 @@ namespace ArabicSupport
                 string outputLTR = "";
                 foreach (string word in words)
                 {
-                    if (char.IsLower(word.ToLower()[word.Length / 2]))
+                    if (word.Length > 0 && char.IsLower(word.ToLower()[word.Length / 2]))
                     {
                         outputRTL = outputRTL + Fix(outputLTR) + word + " ";
                         outputLTR = "";
@@ -46,10 +46,10 @@ namespace ArabicSupport
             ArabicFixerTool.showTashkeel = showTashkeel;
             ArabicFixerTool.useHinduNumbers = useHinduNumbers;
 
-            // "\n" is made into the platform newline first, so one split handles both forms; lines
-            // go through FixLine one by one and are joined again.
+            // "\r\n" and "\n" are made into the platform newline first, so one split handles both
+            // forms; lines go through FixLine one by one and are joined again.
             if (str.Contains("\n"))
-                str = str.Replace("\n", System.Environment.NewLine);
+                str = str.Replace("\r\n", "\n").Replace("\n", System.Environment.NewLine);
 
             if (str.Contains(System.Environment.NewLine))
             {

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's shortcuts (DG.Tweening): tweens on a Transform's scale and local position and a Material's alpha.
+// Stand-in for DOTween's shortcuts (DG.Tweening): tweens on a Transform's scale and local position and a Material's alpha, and rewinding or killing a component's tweens.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -35,6 +35,10 @@ namespace DG.Tweening
                 target.localPosition = p;
             });
         }
+
+        public static int DORewind(this Component target) { return TweenRunner.Each(target, t => t.Rewind()); }
+
+        public static int DOKill(this Component target) { return TweenRunner.Each(target, TweenRunner.Remove); }
 
         public static Tweener DOFade(this Material target, float endValue, float duration)
         {

@@ -43,6 +43,13 @@ namespace DG.Tweening
             return true;
         }
 
+        internal void Rewind()
+        {
+            elapsed = 0f;
+            loopsDone = 0;
+            apply(0f);
+        }
+
         private bool Backward { get { return loopType == LoopType.Yoyo && loopsDone % 2 == 1; } }
     }
 

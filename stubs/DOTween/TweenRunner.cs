@@ -1,4 +1,5 @@
 // Stand-in for DOTween's update loop (DG.Tweening): EngineHost.Tick steps every live tween once a frame, Reset clears them.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,6 +16,16 @@ namespace DG.Tweening
             float dt = Time.deltaTime;
             foreach (Tween t in tweens.ToArray())
                 if (!t.Advance(dt)) tweens.Remove(t);
+        }
+
+        internal static void Remove(Tween t) { tweens.Remove(t); }
+
+        // Calls the action on each tween of the target; gives their number.
+        internal static int Each(UnityEngine.Object target, Action<Tween> action)
+        {
+            List<Tween> mine = tweens.FindAll(t => ReferenceEquals(t.target, target));
+            mine.ForEach(action);
+            return mine.Count;
         }
 
         internal static void Clear() { tweens.Clear(); }
