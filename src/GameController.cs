@@ -210,18 +210,18 @@ public class GameController : MonoBehaviour
         {
             case GameState.Menu:
                 EnablePanel(MenuPanel);
-                DisabelPanel(GamePanel);
-                DisabelPanel(GameOverPanel);
+                DisablePanel(GamePanel);
+                DisablePanel(GameOverPanel);
                 break;
             case GameState.Game:
                 EnablePanel(GamePanel);
-                DisabelPanel(MenuPanel);
-                DisabelPanel(GameOverPanel);
+                DisablePanel(MenuPanel);
+                DisablePanel(GameOverPanel);
                 break;
             case GameState.GameOver:
                 EnablePanel(GameOverPanel);
-                DisabelPanel(GamePanel);
-                DisabelPanel(MenuPanel);
+                DisablePanel(GamePanel);
+                DisablePanel(MenuPanel);
                 break;
         }
     }
@@ -239,7 +239,7 @@ public class GameController : MonoBehaviour
     /// 关闭面板
     /// </summary>
     /// <param name="CG"></param>
-    private void DisabelPanel(CanvasGroup CG)
+    private void DisablePanel(CanvasGroup CG)
     {
         CG.alpha = 0;
         CG.interactable = false;

@@ -60,7 +60,7 @@ public class WallItem : MonoBehaviourEx
         }
         // Added to what the rock already has, so a star's extra life from ShowStar is kept.
         life += RandomLife();
-        SetLiftText();
+        SetLifeText();
 
         ChooseOneStone();
     }
@@ -100,14 +100,14 @@ public class WallItem : MonoBehaviourEx
     {
         isStar = true;
         life += Random.Range(5, 20);
-        SetLiftText();
+        SetLifeText();
         transform.GetChild(1).gameObject.SetActive(true);
        transform.tag = "StarWallItem";
     }
 
     public void LoseLife(int num) {
         life -= num;
-        SetLiftText();
+        SetLifeText();
         // Score is added inside DestroyWall before the sound; a star break also clears rocks on
         // screen.
         if (life <= 0) {           
@@ -151,7 +151,7 @@ public class WallItem : MonoBehaviourEx
             ui_lifeText.color = new Color(color_5.x / 255, color_5.y / 255, color_5.z / 255);
         }
     }
-    public void SetLiftText() {
+    public void SetLifeText() {
         // Clamps to 0 so overkill damage never shows a negative number.
         if (life < 0) {
             life = 0;
@@ -186,10 +186,10 @@ public class WallItem : MonoBehaviourEx
         // Score gets the life left, which is 0 when the rock broke from damage.
         GameController._Instance.AddScore(life);
         Destroy(gameObject);
-        PlayerWallEffect(transform.position);
+        PlayWallEffect(transform.position);
     }
 
-    public void PlayerWallEffect(Vector3 pos) {
+    public void PlayWallEffect(Vector3 pos) {
         ParticleSystem effect = null;
         if (!isStar)
         {
@@ -229,9 +229,9 @@ public class WallItem : MonoBehaviourEx
         if (collision.gameObject.tag.Equals("Bullet_big"))
         {
             // Big bullets deal 3 to 6.
-            int wallHard = Random.Range(3, 7);
-            LoseLife(wallHard);
-            GameController._Instance.AddScore(wallHard);
+            int damage = Random.Range(3, 7);
+            LoseLife(damage);
+            GameController._Instance.AddScore(damage);
         }
     }
 }

@@ -131,11 +131,11 @@ public class WallManager : MonoBehaviour
             obj.transform.SetParent(transform);
             // A roll of 250–1000 out of 1000, about 75%, makes this row the star row when none
             // exists.
-            int isStar = Random.Range(1, 1001);
+            int starRoll = Random.Range(1, 1001);
 
             if (!isHaveStar)
             {
-                if (isStar >= 250)
+                if (starRoll >= 250)
                 {
                     isHaveStar = true;
                     obj.GetComponent<FullWallItem>().RandomStarWall();
@@ -197,8 +197,8 @@ public class WallManager : MonoBehaviour
     }
 
     public void DestroyAllWall() {
-        GameObject[] FullWallList = GameObject.FindGameObjectsWithTag("FullWall");
-        foreach (var item in FullWallList)
+        GameObject[] fullWalls = GameObject.FindGameObjectsWithTag("FullWall");
+        foreach (var item in fullWalls)
         {
             Destroy(item);
         }
