@@ -15,7 +15,6 @@ public class FitScreen : MonoBehaviour
     /// </summary>
     private void FitScreen2D()
     {
-        float height = Screen.height;//屏幕高度；
         //orthographicSize：如果销毁是该摄影机使用其正交模式,则相机的半垂直大小; 如果相机的摄影机模式是透视模式，设置该属性没效果
         float orginOrthorgraGraphicSize = camera.m_Lens.OrthographicSize;
         // Width over height, e.g. 1080x1920 gives 0.5625.

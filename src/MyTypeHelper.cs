@@ -22,7 +22,7 @@ using UnityEngine;
                 bx = mbr.ReadByte().ToString();
 
                 byte headByte2 = mbr.ReadByte();
-                bx += headByte2.ToString(); ;//字符串连接
+                bx += headByte2.ToString();//字符串连接
             }
             catch (Exception e)
             {

@@ -111,8 +111,7 @@ public class Player : MonoBehaviourEx {
         }
 
         // With no state branch matched, _obj stays null and Instantiate fails.
-        GameObject _bullet = Instantiate(_obj, ui_ejector.position, Quaternion.identity, BulletManager.transform);
-        Vector3 pos = _bullet.transform.position;
+        Instantiate(_obj, ui_ejector.position, Quaternion.identity, BulletManager.transform);
 
     }
 
@@ -189,7 +188,6 @@ public class Player : MonoBehaviourEx {
                 thisStateTime += Time.deltaTime;
                 if (stateTime - thisStateTime <= 3 && stateTime - thisStateTime > 0)
                 {
-                    float a = stateTime - thisStateTime;
                     if (!ifFade)
                     {
                         ifFade = true;
@@ -270,8 +268,6 @@ public class Player : MonoBehaviourEx {
             float dist = Mathf.Abs(currMousePos.x - lastMousePos.x);
             float dir = Mathf.Sign(currMousePos.x - lastMousePos.x);
 
-            Vector3 controlsVector = currMousePos - lastMousePos;
-
             // Velocity grows with the drag distance since the last frame: a 0.02 unit drag at
             // speedX 300 gives 6 units/s.
             rigidBody.velocity = Vector2.right * dir * dist * speedX;
@@ -296,8 +292,7 @@ public class Player : MonoBehaviourEx {
         //获取真实宽度
         float width = (float)Screen.width / Screen.height;
         //获取真正出现的长度
-        float len = width * (Camera.main.orthographicSize);
-        float widthVisible = len;
+        float widthVisible = width * (Camera.main.orthographicSize);
         Vector3 pos = transform.position;
         if (transform.position.x > widthVisible - 0.7f)
         {

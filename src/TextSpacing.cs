@@ -52,7 +52,6 @@ public class TextSpacing : BaseMeshEffect {
 
         List<UIVertex> vertices = new List<UIVertex>();
         vh.GetUIVertexStream(vertices);
-        int count = vh.currentIndexCount;
         string[] textFormatted = text.text.Split('\n');
         Line[] lines = new Line[textFormatted.Length];
         for (int i = 0; i < lines.Length; i++)
