@@ -51,31 +51,31 @@ public class CardUtil {
     {
         CARDTYPE type = GetCardType(value);
         string spriteName = GetCardValue(value).ToString();
-        string str2 = "fangkuai";
+        string suitName = "fangkuai";
         // Diamond and heart rank images use a "_2" name, while clubs and spades use the bare rank.
         // The back image gets the suit and the card image gets the rank.
         switch (type)
         {
             case CARDTYPE.FANGKUAI:
-                str2 = "fangkuai";
+                suitName = "fangkuai";
                 spriteName = spriteName + "_2";
                 break;
 
             case CARDTYPE.MEIHUA:
-                str2 = "hua";
+                suitName = "hua";
                 break;
 
             case CARDTYPE.HONGTAO:
-                str2 = "hongtao";
+                suitName = "hongtao";
                 spriteName = spriteName + "_2";
                 break;
 
             case CARDTYPE.HEITAO:
-                str2 = "heitao";
+                suitName = "heitao";
                 break;
         }
 
-        SetCardValueImagFormCaech(cardBack, str2);
+        SetCardValueImagFormCaech(cardBack, suitName);
         SetCardValueImagFormCaech(card, spriteName);
         card.gameObject.SetActive(true);
     }
@@ -112,13 +112,13 @@ public class CardUtil {
     {
         // The card style is read on every call, and an empty setting falls back to "Card1". The
         // style prefix keeps styles apart: "Card1_5_2" loads NiuNiu/Card1/5_2.
-        string mCardName = PlayerPrefs.GetString("NiuNiu_PaiMain_bg", string.Empty);
+        string cardStyle = PlayerPrefs.GetString("NiuNiu_PaiMain_bg", string.Empty);
         Sprite sprite = null;
-        if (mCardName.Equals(string.Empty))
+        if (cardStyle.Equals(string.Empty))
         {
-            mCardName = "Card1";
+            cardStyle = "Card1";
         }
-        string key = mCardName + "_" + spriteName;
+        string key = cardStyle + "_" + spriteName;
         if (CardsTexture.ContainsKey(key))
         {
             CardsTexture.TryGetValue(key, out sprite);
@@ -126,7 +126,7 @@ public class CardUtil {
         }
         else
         {
-            sprite = GetTexturePath("NiuNiu/" +mCardName + "/" + spriteName);
+            sprite = GetTexturePath("NiuNiu/" +cardStyle + "/" + spriteName);
             CardsTexture.Add(key, sprite);
             im.sprite = sprite;
         }
@@ -138,32 +138,32 @@ public class CardUtil {
 
         // Back and number images use separate keys. Both number images get the same sprite.
         string keyBack = "CuoCardBack_" +value;
-        Sprite spFront;
+        Sprite sprite;
         if (CardsTexture.ContainsKey(keyBack))
         {
-            CardsTexture.TryGetValue(keyBack, out spFront);
-            back.sprite = spFront;
+            CardsTexture.TryGetValue(keyBack, out sprite);
+            back.sprite = sprite;
         }
         else
         {
-            spFront = GetTexturePath("NiuNiu/CuoCard/"+value);
-            CardsTexture.Add(keyBack, spFront);
-            back.sprite = spFront;
+            sprite = GetTexturePath("NiuNiu/CuoCard/"+value);
+            CardsTexture.Add(keyBack, sprite);
+            back.sprite = sprite;
         }
 
         string key = "CuoCardValue_" +value;
         if (CardsTexture.ContainsKey(key))
         {
-            CardsTexture.TryGetValue(key, out spFront);
-            cardUp.sprite = spFront;
-            cardDown.sprite = spFront;
+            CardsTexture.TryGetValue(key, out sprite);
+            cardUp.sprite = sprite;
+            cardDown.sprite = sprite;
         }
         else
         {
-            spFront = GetTexturePath("NiuNiu/CuoCard/nub_"+ value);
-            CardsTexture.Add(key, spFront);
-            cardDown.sprite = spFront;
-            cardUp.sprite = spFront;
+            sprite = GetTexturePath("NiuNiu/CuoCard/nub_"+ value);
+            CardsTexture.Add(key, sprite);
+            cardDown.sprite = sprite;
+            cardUp.sprite = sprite;
         }
     }
 

@@ -11,29 +11,29 @@ using UnityEngine;
 
         public static object getObject(String classStr)
         {
-            Type byteArrayInputStream = GetType(classStr);
-            if (byteArrayInputStream == null)
+            Type type = GetType(classStr);
+            if (type == null)
             {
                 return null;
             }
-            return LoadObject(byteArrayInputStream);
+            return LoadObject(type);
         }
 
         private static Type GetType(string classStr)
         {
-            Assembly[] ignssembly = AppDomain.CurrentDomain.GetAssemblies();
-            if (ignssembly != null)
+            Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+            if (assemblies != null)
             {
-                Type stringClass = null;
-                foreach (Assembly assembly in ignssembly)
+                Type foundType = null;
+                foreach (Assembly assembly in assemblies)
                 {
-                    stringClass = assembly.GetType(classStr);
-                    if (stringClass != null)
+                    foundType = assembly.GetType(classStr);
+                    if (foundType != null)
                     {
                         break;
                     }
                 }
-                return stringClass;
+                return foundType;
             }
 
             return null;

@@ -109,7 +109,7 @@ using Debug = UnityEngine.Debug;
             JD = 0;
             allByte = 0;
             MyDebug.Log("XXXXXXXXXXXXXXX 开始子游戏下载 =》" + downName);
-            string tmpDowndate = downName;
+            string gameName = downName;
             string dataPath = Util.DataRootPath;  //数据目录
             string url = Util.updateUrl;
             string random = DateTime.Now.ToString("yyyymmddhhmmss");
@@ -146,7 +146,7 @@ using Debug = UnityEngine.Debug;
                 {
                     Directory.CreateDirectory(path);
                 }
-                if (keyValue[3].Trim() != tmpDowndate) continue;
+                if (keyValue[3].Trim() != gameName) continue;
                 string fileUrl = url + f + "?v=" + random;
                 bool isNew = !File.Exists(localfile);
                 if (!isNew)
@@ -210,7 +210,7 @@ using Debug = UnityEngine.Debug;
 
         IEnumerator CheckGameNeedUpdate()
         {
-            string tmpDowndate = CheckUpdateGameName;
+            string gameName = CheckUpdateGameName;
             string dataPath = Util.DataRootPath;  //数据目录
             string url = Util.updateUrl;
             string random = DateTime.Now.ToString("yyyymmddhhmmss");
@@ -254,7 +254,7 @@ using Debug = UnityEngine.Debug;
                         checkBack(true);
                     yield break;
                 }
-                if (keyValue[3].Trim() != tmpDowndate) continue;
+                if (keyValue[3].Trim() != gameName) continue;
                 string fileUrl = url + f + "?v=" + random;
                 bool isNew = !File.Exists(localfile);
                 if (!isNew)
@@ -322,13 +322,13 @@ using Debug = UnityEngine.Debug;
             return full.StartsWith(root, StringComparison.Ordinal);
         }
 
-        string NowRealWWWFilePah;
-        string NowRealNetWWWFilePah;
+        string NowRealWWWFilePath;
+        string NowRealNetWWWFilePath;
 
         private void BeginDownload(string url, string file)
         { 
-            NowRealNetWWWFilePah = url;
-            NowRealWWWFilePah = file;
+            NowRealNetWWWFilePath = url;
+            NowRealWWWFilePath = file;
             StartCoroutine(RealWWW());
         }
 
@@ -340,8 +340,8 @@ using Debug = UnityEngine.Debug;
                 yield break; 
             }
             // Kept for this request: another BeginDownload may set the fields while it waits.
-            string netPath = NowRealNetWWWFilePah;
-            string localPath = NowRealWWWFilePah;
+            string netPath = NowRealNetWWWFilePath;
+            string localPath = NowRealWWWFilePath;
             WWW www = new WWW(netPath);
             yield return www;
             if (!DownLoadRes.Needdownload.ContainsKey(netPath))

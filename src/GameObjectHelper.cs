@@ -3,8 +3,8 @@ using UnityEngine;
     public class GameObjectHelper : MonoBehaviour
     {
         private bool isTimeOutHide;
-        private float AllTimeOut;
-        private bool TimeOutDestory;
+        private float timeOut;
+        private bool timeOutDestroy;
 
 
         private GameObject go1;
@@ -18,12 +18,12 @@ using UnityEngine;
         {
             if (isTimeOutHide)
             {
-                AllTimeOut -= Time.deltaTime;
-                if (AllTimeOut <= 0)
+                timeOut -= Time.deltaTime;
+                if (timeOut <= 0)
                 {
                     isTimeOutHide = false;
-                    AllTimeOut = 0;
-                    if (!TimeOutDestory)
+                    timeOut = 0;
+                    if (!timeOutDestroy)
                     {
                         HideMe();
                     }
@@ -71,10 +71,10 @@ using UnityEngine;
         /// 若干时间后隐藏
         /// </summary>
         /// <param name="time">时间</param>
-        public void SetTimeOutHide(float time, bool destory = false)
+        public void SetTimeOutHide(float time, bool destroy = false)
         {
             isTimeOutHide = true;
-            AllTimeOut = time;
-            TimeOutDestory = destory;
+            timeOut = time;
+            timeOutDestroy = destroy;
         }
     }

@@ -70,7 +70,7 @@ public class MenuPanel : MonoBehaviourEx
             AudioUtil.PlayBg("bg3_01");
         });
     }
-    public void CheckBegin(GameObject gameObject,BaseEventData a)
+    public void CheckBegin(GameObject gameObject,BaseEventData eventData)
     {
         if (ui_Gift.gameObject.activeInHierarchy)
         {

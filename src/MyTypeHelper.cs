@@ -13,23 +13,23 @@ using UnityEngine;
         public static String CheckTrueFileName(string path)
         {
             MyDebug.Log("CheckTrueFileName:");
-            FileStream mFileStream = new FileStream(path, FileMode.Open, FileAccess.Read);   //传入文件path和模式打开方式，以及读写方式open  
-            BinaryReader mbr = new BinaryReader(mFileStream);  //以文件流方式为参数，读取文件  
+            FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);   //传入文件path和模式打开方式，以及读写方式open  
+            BinaryReader reader = new BinaryReader(fileStream);  //以文件流方式为参数，读取文件  
                                                        //BinaryWriter,BinaryReader 以二进制方式读写文件  
             string bx = " ";
             try
             {
-                bx = mbr.ReadByte().ToString();
+                bx = reader.ReadByte().ToString();
 
-                byte headByte2 = mbr.ReadByte();
-                bx += headByte2.ToString();//字符串连接
+                byte secondByte = reader.ReadByte();
+                bx += secondByte.ToString();//字符串连接
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
             }
-            mbr.Close();
-            mFileStream.Close();
+            reader.Close();
+            fileStream.Close();
             MyDebug.Log("bx:" + bx);
 
             return bx;

@@ -88,30 +88,30 @@ public class Player : MonoBehaviourEx {
         }
 
 
-        GameObject _obj = null;
+        GameObject prefab = null;
         // Each state rewrites spawnRate, so the new interval only takes effect from the shot after
         // a state change. San never reaches here and keeps the last rate set.
         if (playerState == PlayerState.Big)
         {
-            _obj = bullet_big;
+            prefab = bullet_big;
             spawnRate = 0.35f;
             AudioUtil.PlaySpaceKing("superBullet2");
         }
         else if (playerState == PlayerState.Normal)
         {
-            _obj = bullet_nor;
+            prefab = bullet_nor;
             spawnRate = 0.2f;
             AudioUtil.PlaySpaceKing("norBullet2");
         }
         else if (playerState == PlayerState.Speed)
         {
-            _obj = bullet_nor;
+            prefab = bullet_nor;
             AudioUtil.PlaySpaceKing("norBullet2");
             spawnRate = 0.1f;
         }
 
-        // With no state branch matched, _obj stays null and Instantiate fails.
-        Instantiate(_obj, ui_ejector.position, Quaternion.identity, BulletManager.transform);
+        // With no state branch matched, prefab stays null and Instantiate fails.
+        Instantiate(prefab, ui_ejector.position, Quaternion.identity, BulletManager.transform);
 
     }
 

@@ -43,15 +43,15 @@ public class ShareNative : MonoBehaviour
         // (...)" splits into "ANDROID OS 12 / " and "31 (...)", and the first two characters give
         // 31. With no such marker the level stays 0 and the first share path is used.
         string os = SystemInfo.operatingSystem.ToUpper();  //API-31
-        string[] apistr = os.Split(new string[] { "API-" }, System.StringSplitOptions.RemoveEmptyEntries);
-        if (apistr.Length < 2)
+        string[] apiParts = os.Split(new string[] { "API-" }, System.StringSplitOptions.RemoveEmptyEntries);
+        if (apiParts.Length < 2)
         {
             aos_api = 0;
         }
         else
         {
-            string tt = apistr[1].Substring(0,2);
-            aos_api = int.Parse(tt);
+            string apiLevel = apiParts[1].Substring(0,2);
+            aos_api = int.Parse(apiLevel);
         }
     }
 
@@ -245,23 +245,23 @@ public class ShareNative : MonoBehaviour
             var picture = www.texture;
             www.Dispose();
             // PNG bytes pass through Base64 to become a Java byte[] that BitmapFactory can decode.
-            var texStr = System.Convert.ToBase64String(tex.EncodeToPNG());
-            AndroidJavaObject Base64 = new AndroidJavaObject("android.util.Base64");
-            var dataTmp = Base64.CallStatic<byte[]>("decode", texStr, 0);
+            var pngBase64 = System.Convert.ToBase64String(tex.EncodeToPNG());
+            AndroidJavaObject base64 = new AndroidJavaObject("android.util.Base64");
+            var pngBytes = base64.CallStatic<byte[]>("decode", pngBase64, 0);
 
-            AndroidJavaObject BitmapFactoryClass = new AndroidJavaObject("android.graphics.BitmapFactory");
-            AndroidJavaObject bmpTmp = BitmapFactoryClass.CallStatic<AndroidJavaObject>("decodeByteArray", dataTmp, 0, dataTmp.Length);
+            AndroidJavaObject bitmapFactory = new AndroidJavaObject("android.graphics.BitmapFactory");
+            AndroidJavaObject bitmap = bitmapFactory.CallStatic<AndroidJavaObject>("decodeByteArray", pngBytes, 0, pngBytes.Length);
 
-            AndroidJavaClass CompressFormat = new AndroidJavaClass("android.graphics.Bitmap$CompressFormat");
-            var Format = CompressFormat.GetStatic<AndroidJavaObject>("JPEG");
-            AndroidJavaObject jo = new AndroidJavaObject("java.io.ByteArrayOutputStream");
-            bmpTmp.Call<bool>("compress", Format, 50, jo);
+            AndroidJavaClass compressFormat = new AndroidJavaClass("android.graphics.Bitmap$CompressFormat");
+            var jpegFormat = compressFormat.GetStatic<AndroidJavaObject>("JPEG");
+            AndroidJavaObject outputStream = new AndroidJavaObject("java.io.ByteArrayOutputStream");
+            bitmap.Call<bool>("compress", jpegFormat, 50, outputStream);
 
             AndroidJavaClass image = new AndroidJavaClass("android.provider.MediaStore$Images$Media");
             // insertImage adds the bitmap to the device gallery and returns a content URI string,
             // which the receiving app can open.
             var path = image.CallStatic<string>("insertImage", currentActivity.Call<AndroidJavaObject>("getContentResolver")
-                                   , bmpTmp, picture.name, string.Empty);
+                                   , bitmap, picture.name, string.Empty);
             Destroy(picture);
 
             AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");

@@ -20,9 +20,9 @@ using Object = UnityEngine.Object;
         /// <param name="im">依附对象</param>
         /// <param name="caheName">缓存前缀</param>
         /// <param name="path">资源路径</param>
-        public static void SetImageFormCaechAbsolutePath(UnityEngine.UI.Image im, string caheName, string path)
+        public static void SetImageFormCaechAbsolutePath(UnityEngine.UI.Image im, string cacheName, string path)
         {
-            CardUtil.SetImageFormCaechAbsolutePath(im, caheName, path);
+            CardUtil.SetImageFormCaechAbsolutePath(im, cacheName, path);
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ using Object = UnityEngine.Object;
 
         public static List<Sprite> GifToTextureByCS(string FullPath)
         {
-            List<Sprite> mSprites = new List<Sprite>();
+            List<Sprite> sprites = new List<Sprite>();
             byte[] bytes;
             if (FullPath.Contains("://"))
             {
@@ -122,32 +122,32 @@ using Object = UnityEngine.Object;
                     Texture2D tex = new Texture2D(frame.Width, frame.Height, TextureFormat.RGBA32, false);
                     tex.SetPixels32(pixels);
                     tex.Apply();
-                    mSprites.Add(Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)));
+                    sprites.Add(Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)));
                 }
             }
-            return mSprites;
+            return sprites;
         }
 
         //读取所有Gif
         public static Dictionary<String, List<Sprite>> GetDicAllGif(string path)
         {
-            string GifPath = Path.Combine(MyTypeHelper.GetStreamAssetPath(), path);
-            DirectoryInfo direction = new DirectoryInfo(GifPath);
-            FileInfo[] files = direction.GetFiles();
-            Dictionary<String, List<Sprite>> backdicGifs = new Dictionary<string, List<Sprite>>();
+            string gifPath = Path.Combine(MyTypeHelper.GetStreamAssetPath(), path);
+            DirectoryInfo directory = new DirectoryInfo(gifPath);
+            FileInfo[] files = directory.GetFiles();
+            Dictionary<String, List<Sprite>> gifs = new Dictionary<string, List<Sprite>>();
             for (int i = 0; i < files.Length; i++)
             {
                 if (int.Parse(MyTypeHelper.CheckTrueFileName(files[i].FullName)) == 7173)//GIF格式
                 {
                     if (CaechGifSprites.ContainsKey(files[i].Name))
                     {
-                        List<Sprite> mtSprites = null;
-                        CaechGifSprites.TryGetValue(files[i].Name, out mtSprites);
-                        backdicGifs.Add(files[i].Name, mtSprites);
+                        List<Sprite> sprites = null;
+                        CaechGifSprites.TryGetValue(files[i].Name, out sprites);
+                        gifs.Add(files[i].Name, sprites);
                     }
                     else
                     {
-                        backdicGifs.Add(files[i].Name, GifToTextureByCS(files[i].FullName));
+                        gifs.Add(files[i].Name, GifToTextureByCS(files[i].FullName));
                         if (!(CaechGifSprites.ContainsKey(files[i].Name)))
                         {
                             CaechGifSprites.Add(files[i].Name, GifToTextureByCS(files[i].FullName));
@@ -156,23 +156,23 @@ using Object = UnityEngine.Object;
                 }
 
             }
-            return backdicGifs;
+            return gifs;
         }
 
         //读取某个Gif
         public static List<Sprite> GetGifSprites(string path, String name)
         {
-            List<Sprite> mtSprites = null;
+            List<Sprite> sprites = null;
             if (CaechGifSprites.ContainsKey(name))
             {
-                CaechGifSprites.TryGetValue(name, out mtSprites);
+                CaechGifSprites.TryGetValue(name, out sprites);
             }
             else
             {
-                string GifPath = Path.Combine(MyTypeHelper.GetStreamAssetPath(), path + "/" + name);
-                mtSprites = GifToTextureByCS(GifPath);
-                CaechGifSprites.Add(name, mtSprites);
+                string gifPath = Path.Combine(MyTypeHelper.GetStreamAssetPath(), path + "/" + name);
+                sprites = GifToTextureByCS(gifPath);
+                CaechGifSprites.Add(name, sprites);
             }
-            return mtSprites;
+            return sprites;
         }
     }

@@ -63,11 +63,11 @@ public class UguiSpreiteAnimation : MonoBehaviour {
     /// This needs at least one sprite. It shows frame 0 at once and restarts the timer and frame
     /// index.
     /// </summary>
-    public void SetData(List<Sprite> _Sprites, float offestTime,bool isloop = false)
+    public void SetData(List<Sprite> sprites, float delayTime,bool isloop = false)
     {
-        AnimationSprites = _Sprites;
+        AnimationSprites = sprites;
         GetImage().sprite = AnimationSprites[0];
-        delateTime = offestTime;
+        delateTime = delayTime;
         isLoop = isloop;
         time = 0;
         index = 0;

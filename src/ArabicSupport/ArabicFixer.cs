@@ -53,8 +53,8 @@ namespace ArabicSupport
 
             if (str.Contains(System.Environment.NewLine))
             {
-                string[] seperator = { System.Environment.NewLine };
-                string[] lines = str.Split(seperator, System.StringSplitOptions.None);
+                string[] separator = { System.Environment.NewLine };
+                string[] lines = str.Split(separator, System.StringSplitOptions.None);
                 if (lines.Length == 0)
                 {
                     return ArabicFixerTool.FixLine(str);
