@@ -17,9 +17,9 @@ public class CardUtil {
     /// </summary>
     public static CARDTYPE GetCardType(int val)
     {
-        switch ((240 & val))
+        switch (0xF0 & val)
         {
-            case 16:
+            case 0x10:
                 return CARDTYPE.FANGKUAI;
             case 0x20:
                 return CARDTYPE.MEIHUA;
@@ -33,7 +33,7 @@ public class CardUtil {
 
     public static int GetCardValue(int val)
     {
-        int num = 15 & val;
+        int num = 0x0F & val;
         return num;
     }
 
@@ -191,6 +191,6 @@ public class CardUtil {
     public static Sprite GetTexturePath(string path)
     {
         // Each cache miss clones the loaded sprite, and the cache keeps one clone per key.
-        return UnityEngine.GameObject.Instantiate(ResourceHelper.GetInstance().LoadResourcesAsSprite(path)) as Sprite;
+        return UnityEngine.GameObject.Instantiate(ResourceHelper.GetInstance().LoadResourcesAsSprite(path));
     }
 }

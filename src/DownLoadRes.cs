@@ -31,7 +31,7 @@ using Debug = UnityEngine.Debug;
         private STEP step = STEP.updatefinish;
 
         public delegate void JinDuDelegate(float jd);
-        public delegate void CheckBack(bool jd);
+        public delegate void CheckBack(bool needUpdate);
         //需要下载的
         public static Dictionary<string, NeedLoadAllFile> Needdownload = new Dictionary<string, NeedLoadAllFile>();
         //已经下载的
