@@ -18,7 +18,7 @@ using Object = UnityEngine.Object;
         /// 缓存sprite
         /// </summary>
         /// <param name="im">依附对象</param>
-        /// <param name="caheName">缓存前缀</param>
+        /// <param name="cacheName">缓存前缀</param>
         /// <param name="path">资源路径</param>
         public static void SetImageFormCaechAbsolutePath(UnityEngine.UI.Image im, string cacheName, string path)
         {
